@@ -109,7 +109,7 @@ namespace Core.Service.SandBarAdapter
 
 			parent.Config=config;
 			parent.Parent=actionBar;
-			// The result of Build is ignored; the toolbar container's Build always returns false.
+			// The result of Build is ignored.
 			parent.Build(source,nInsertedIndex, bShow);
 
 			return parent;

@@ -87,10 +87,7 @@ namespace Core.Service.SandBarAdapter
 					//遍历系统Menu对应的Config,以确定是否显示或激活该菜单.
 					foreach(ConfigMenuItem ci in Config.MenuItems)
 					{
-						// Prefix match: the first config entry whose Index starts with the path
-						// wins, so "1.1" also matches "1.10" or "1.1.2" if those come first in the
-						// list.
-						if(ci.Index.StartsWith(prev+'.'+j.ToString()))
+						if(ci.Index==prev+'.'+j.ToString())
 						{
 							mitem=ci;
 							break;
@@ -122,6 +119,9 @@ namespace Core.Service.SandBarAdapter
 		{
 			MenuItemBase mb = sender as MenuItemBase;
 			System.Windows.Forms.MenuItem  item = mb.Tag as System.Windows.Forms.MenuItem;
+			// An opened top-level menu asks the host for the state of its items.
+			if(mb is MenuBarItem)
+				RouteMenu(mb,(item.Index+1).ToString());
 			item.PerformClick();
 			base.OnClick(item,e );
 		}
@@ -234,14 +234,14 @@ namespace Core.Service.SandBarAdapter
 		}
 
 		/// <summary>
-		/// Removes buttons from nIndex+1 going backwards, count of them in total; indexes that are
-		/// not menu items are skipped.
+		/// Removes the count buttons from nIndex+1 on, the last first; indexes that are not menu
+		/// items are skipped.
 		/// </summary>
 		public override bool Remove(int nIndex, int count)
 		{
 			for(int j=0;j<count;j++)
 			{
-				MenuItemBase parent = adapter.MenuBar.Buttons[(int)(nIndex-j+1)] as MenuItemBase;
+				MenuItemBase parent = adapter.MenuBar.Buttons[(int)(nIndex+count-j)] as MenuItemBase;
 				if(parent==null)
 					continue;
 				adapter.MenuBar.Buttons.Remove(parent);
@@ -250,13 +250,13 @@ namespace Core.Service.SandBarAdapter
 		}
 
 		/// <summary>
-		/// Uses the same backwards indexing as Remove, and sets Enabled together with Visible.
+		/// Covers the same buttons as Remove, and sets Enabled together with Visible.
 		/// </summary>
 		public override void Show(int startPos, int count, bool visible)
 		{
 			for(int j=0;j<count;j++)
 			{
-				MenuItemBase parent = adapter.MenuBar.Buttons[(int)(startPos-j+1)] as MenuItemBase;
+				MenuItemBase parent = adapter.MenuBar.Buttons[(int)(startPos+count-j)] as MenuItemBase;
 				if(parent==null)
 					continue;
 				parent.Visible = visible;
@@ -318,8 +318,8 @@ namespace Core.Service.SandBarAdapter
 			}
 			//取消原来的菜单项,在行新构建菜单.
 			mb.MenuItems.Clear();			
-			// If no button matched, i equals the button count at this point.
-			RouteMenu(mi,mb,(i+1).ToString());
+			// The path is the position in the source menu, as in Build.
+			RouteMenu(mi,mb,(mi.Index+1).ToString());
 		}
 		#endregion
 

@@ -102,8 +102,8 @@ namespace Core.Service.SandBarAdapter
 						}
 					}
 				
-					// A configured icon takes priority; the original ImageList image is used only
-					// when no config item or icon is set, not when the configured file is missing.
+					// A configured icon takes priority; the original ImageList image is used when
+					// there is none or its file is missing.
 					if(toolItem!=null && toolItem.Icon!=null)
 					{
 							string imagePath = Config.Path + '\\'+toolItem.Icon;
@@ -111,7 +111,7 @@ namespace Core.Service.SandBarAdapter
 								butt.Image =(System.Drawing.Image)System.Drawing.Image.FromFile(imagePath);
 					}
 					//假如没有相应的图片则调用系统的图片;
-					else if(button.ImageIndex != -1)
+					if(butt.Image==null && button.ImageIndex != -1)
 						butt.Image = (System.Drawing.Image)sysTool.ImageList.Images[button.ImageIndex];
 
 					tool.Buttons.Add(butt);
@@ -124,7 +124,7 @@ namespace Core.Service.SandBarAdapter
 			sysTool.Parent.Controls.Remove(sysTool);
 			tool.ButtonClick +=new ToolBar.ButtonClickEventHandler(tool_ButtonClick);
 			adapter.TopContainer.Controls.Add(tool );
-			return false;
+			return true;
 		}
 
 		#endregion
@@ -140,6 +140,7 @@ namespace Core.Service.SandBarAdapter
 				// Text is copied from ToolTipText when shown and cleared when hidden.
 				if(base.CanShowText ==value)
 					return;
+				base.CanShowText = value;
 				if(value)
 				{
 					foreach(ButtonItem item in tool.Buttons)

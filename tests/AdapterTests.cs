@@ -142,13 +142,42 @@ public class AdapterTests : IActionBar
 	}
 
 	[Fact]
+	public void StatusChangingSetsItemsOfOpenedMenu()
+	{
+		string[] actions = new string[] { "Open", "Ten" };
+		string[] indexes = new string[] { "1.10", "1.1" };
+		for(int i=0;i<2;i++)
+		{
+			Core.Service.Plugin.Action action = new Core.Service.Plugin.Action();
+			action.Name = actions[i];
+			this.m_config.Actions.Add(action);
+			ConfigMenuItem item = new ConfigMenuItem();
+			item.Index = indexes[i];
+			item.ActionIndex = 1-i;
+			this.m_config.MenuItems.Add(item);
+		}
+		this.m_adapter.StatusChanging += new StatusEventHandler(OnStatusChanging);
+		Item(0, 1).Enabled = false;
+		((MenuItemBase)this.Bar.Buttons[0]).PerformClick();
+		Assert.Equal(new object[] { "Demo/Open" }, this.m_log.GetRange(this.m_log.Count-1, 1).ToArray());
+		Assert.False(Item(0, 0).Enabled);
+		Assert.False(Item(0, 1).Enabled);
+		Assert.True(Item(0, 1).Visible);
+	}
+
+	private void OnStatusChanging(string actionName, StatusEventArgs e)
+	{
+		this.m_log.Add(actionName);
+		e.Enabled = actionName!="Demo/Open";
+	}
+
+	[Fact]
 	public void RemoveAndShowTopLevelMenus()
 	{
-		ICmdUIContainer plugin = this.m_adapter.BuildContainer(new MainMenu(new MenuItem[] { new MenuItem("Tools") }), 1, false, this.m_config, this);
-		plugin.Show(1, 1, true);
-		Assert.True(((MenuItemBase)this.Bar.Buttons[2]).Visible);
-		Assert.True(((MenuItemBase)this.Bar.Buttons[1]).Visible);
-		plugin.Remove(1, 1);
+		ICmdUIContainer plugin = this.m_adapter.BuildContainer(new MainMenu(new MenuItem[] { new MenuItem("Tools"), new MenuItem("Help") }), 1, false, this.m_config, this);
+		plugin.Show(1, 2, true);
+		Assert.True(((MenuItemBase)this.Bar.Buttons[2]).Visible && ((MenuItemBase)this.Bar.Buttons[3]).Visible);
+		plugin.Remove(1, 2);
 		Assert.Equal(2, this.Bar.Buttons.Count);
 		Assert.Equal("Edit", this.Bar.Buttons[1].Text);
 	}
@@ -168,11 +197,12 @@ public class AdapterTests : IActionBar
 	[Fact]
 	public void ModifyRebuildsTopLevelMenu()
 	{
-		MenuItem edit = this.m_mainMenu.MenuItems[1];
-		edit.MenuItems.Add("Paste");
-		this.m_menu.Modify(edit, 0, 0);
-		Assert.Equal(2, ((MenuItemBase)this.Bar.Buttons[1]).MenuItems.Count);
-		Assert.Equal("Paste", Item(1, 1).Text);
+		MenuItem tools = new MenuItem("Tools");
+		ICmdUIContainer plugin = this.m_adapter.BuildContainer(new MainMenu(new MenuItem[] { tools }), 1, true, this.m_config, this);
+		tools.MenuItems.Add("Zoom");
+		plugin.Modify(tools, 0, 0);
+		Assert.Equal("Zoom", Item(2, 0).Text);
+		Assert.Equal("1|1|Zoom", this.m_log[this.m_log.Count-1]);
 	}
 
 	[Fact]
@@ -202,11 +232,14 @@ public class AdapterTests : IActionBar
 		this.m_sourceBar.Tag = new ToolBarButtonClickEventHandler(Clicked);
 		this.m_form.Controls.Add(this.m_sourceBar);
 		this.m_config.Path = Path.Combine(Path.GetTempPath(), "sandbar");
-		ConfigToolBarItem item = new ConfigToolBarItem();
-		item.Index = 1;
-		item.Icon = "cut.png";
-		this.m_config.ToolBarItems.Add(item);
-		new Bitmap(16, 16).Save(this.m_config.Path + "\\cut.png");
+		for(int i=1;i<=2;i++)
+		{
+			ConfigToolBarItem item = new ConfigToolBarItem();
+			item.Index = i;
+			item.Icon = i==1 ? "cut.png" : "missing.png";
+			this.m_config.ToolBarItems.Add(item);
+		}
+		new Bitmap(8, 8).Save(this.m_config.Path + "\\cut.png");
 		return (CoolToolBarContainer)this.m_adapter.BuildContainer(this.m_sourceBar, 0, true, this.m_config, this);
 	}
 
@@ -223,7 +256,7 @@ public class AdapterTests : IActionBar
 	[Fact]
 	public void ToolBarMirrorTakesTipsGroupsAndImages()
 	{
-		BuildToolBar();
+		ICmdUIContainer container = BuildToolBar();
 		Assert.Null(this.m_sourceBar.Parent);
 		ArrayList buttons = new ArrayList();
 		foreach(ButtonItem button in this.SandBarToolBar.Buttons)
@@ -232,8 +265,22 @@ public class AdapterTests : IActionBar
 		Assert.Equal("Copy", ((ButtonItem)buttons[1]).ToolTipText);
 		Assert.True(((ButtonItem)buttons[1]).BeginGroup);
 		Assert.False(((ButtonItem)buttons[2]).BeginGroup);
-		Assert.NotNull(((ButtonItem)buttons[0]).Image);
-		Assert.NotNull(((ButtonItem)buttons[2]).Image);
+		Assert.Equal(8, ((ButtonItem)buttons[0]).Image.Width);
+		Assert.Equal(16, ((ButtonItem)buttons[1]).Image.Width);
+		this.m_form.Controls.Add(this.m_sourceBar);
+		Assert.True(container.Build(this.m_sourceBar, 0, true));
+	}
+
+	[Fact]
+	public void CanShowTextShowsAndClearsButtonTexts()
+	{
+		CoolToolBarContainer container = BuildToolBar();
+		bool[] steps = new bool[] { true, false, true };
+		foreach(bool show in steps)
+		{
+			container.CanShowText = show;
+			Assert.Equal(show ? "Copy" : "", this.SandBarToolBar.Buttons[1].Text);
+		}
 	}
 
 	[Fact]
