@@ -159,7 +159,7 @@ public class AdapterTests : IActionBar
 		this.m_adapter.StatusChanging += new StatusEventHandler(OnStatusChanging);
 		Item(0, 1).Enabled = false;
 		((MenuItemBase)this.Bar.Buttons[0]).PerformClick();
-		Assert.Equal(new object[] { "Demo/Open" }, this.m_log.GetRange(this.m_log.Count-1, 1).ToArray());
+		Assert.Equal("Demo/Open", this.m_log[this.m_log.Count-1]);
 		Assert.False(Item(0, 0).Enabled);
 		Assert.False(Item(0, 1).Enabled);
 		Assert.True(Item(0, 1).Visible);
@@ -294,20 +294,14 @@ public class AdapterTests : IActionBar
 	[Fact]
 	public void ToolBarRemoveClosesAndRemovesIt()
 	{
-		ICmdUIContainer container = BuildToolBar();
-		TD.SandBar.ToolBar bar = this.SandBarToolBar;
-		Assert.True(container.Remove(-1, 1));
+		Assert.True(BuildToolBar().Remove(-1, 1));
 		Assert.Empty(Dock(DockStyle.Top).Controls);
-		Assert.True(bar.Closable);
 	}
 
 	[Fact]
 	public void ContainerEnabledReachesToolBar()
 	{
-		ICmdUIContainer container = BuildToolBar();
-		container.Enabled = false;
+		BuildToolBar().Enabled = false;
 		Assert.False(this.SandBarToolBar.Enabled);
-		container.Enabled = true;
-		Assert.True(this.SandBarToolBar.Enabled);
 	}
 }

@@ -212,13 +212,12 @@ namespace TD.SandBar
 	}
 
 	/// <summary>
-	/// A menu item; Enabled and Visible read back what was last set, shown or not.
+	/// A menu item; Visible reads back what was last set, shown or not.
 	/// </summary>
 	public class MenuItemBase : ToolStripMenuItem
 	{
 		private ItemCollection m_menuItems;
 		private bool m_beginGroup;
-		private bool m_enabled = true;
 
 		public MenuItemBase(string text) : base(text)
 		{
@@ -249,16 +248,6 @@ namespace TD.SandBar
 		{
 			get { return (Shortcut)this.ShortcutKeys; }
 			set { this.ShortcutKeys = (Keys)value; }
-		}
-
-		public override bool Enabled
-		{
-			get { return this.m_enabled; }
-			set
-			{
-				this.m_enabled = value;
-				base.Enabled = value;
-			}
 		}
 
 		public new bool Visible
