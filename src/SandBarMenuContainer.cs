@@ -316,6 +316,8 @@ namespace Core.Service.SandBarAdapter
 					break;
 				}
 			}
+			if(mb==null)
+				return;
 			//取消原来的菜单项,在行新构建菜单.
 			mb.MenuItems.Clear();			
 			// The path is the position in the source menu, as in Build.
@@ -327,7 +329,8 @@ namespace Core.Service.SandBarAdapter
 		{
 			item.Checked=check;
 			MenuItemBase mbase = FindMenu(item) as MenuItemBase;
-			mbase.Checked=check;
+			if(mbase!=null)
+				mbase.Checked=check;
 		}
 
 		/// <summary>
@@ -339,7 +342,7 @@ namespace Core.Service.SandBarAdapter
 			MenuItemBase mi=null;
 			foreach(MenuItemBase btn in adapter.MenuBar.Buttons)
 			{
-				mi=FindMenu(src,btn);
+				mi=btn.Tag==src ? btn : FindMenu(src,btn);
 				if(mi!=null)
 				{
 					break;

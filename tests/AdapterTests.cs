@@ -192,6 +192,10 @@ public class AdapterTests : IActionBar
 		menu.CheckMenu(exit, true);
 		Assert.False(exit.Visible || exit.Enabled || Item(0, 1).Visible || Item(0, 1).Enabled);
 		Assert.True(exit.Checked && Item(0, 1).Checked);
+		// An item added after Build has no twin: only the Windows Forms item changes.
+		MenuItem paste = this.m_mainMenu.MenuItems[1].MenuItems.Add("Paste");
+		menu.CheckMenu(paste, true);
+		Assert.True(paste.Checked);
 	}
 
 	[Fact]
@@ -203,6 +207,10 @@ public class AdapterTests : IActionBar
 		plugin.Modify(tools, 0, 0);
 		Assert.Equal("Zoom", Item(2, 0).Text);
 		Assert.Equal("1|1|Zoom", this.m_log[this.m_log.Count-1]);
+		// A renamed item matches no menu bar button, and nothing is rebuilt.
+		tools.Text = "Extras";
+		plugin.Modify(tools, 0, 0);
+		Assert.Equal("Zoom", Item(2, 0).Text);
 	}
 
 	[Fact]
