@@ -49,7 +49,7 @@ namespace Core.Service.SandBarAdapter
 						// added without an image; an empty path also means no image.
 						string path = (string)Parent.ImageCallBack(menu,item,prev,j.ToString(),Config);
 						if( path!="" )
-							mb.Image = (System.Drawing.Image)System.Drawing.Image.FromFile(path);
+							mb.Image = System.Drawing.Image.FromFile(path);
 						}
 						catch(Exception ex)
 						{
@@ -169,9 +169,9 @@ namespace Core.Service.SandBarAdapter
 			{
 				System.Windows.Forms.MenuItem item = menu.MenuItems[i];
 				MenuBarItem mb = new MenuBarItem(item.Text);
-				MenuBar.Buttons.Insert( (int)(nInsertedIndex+1),mb );
+				MenuBar.Buttons.Insert( nInsertedIndex+1,mb );
 				mb.Tag = item;
-				((MenuBarItem)mb).Activate+=new EventHandler(OnClick);
+				mb.Activate+=new EventHandler(OnClick);
 				//初如状态新建的菜单为不可见藏;
 				if(bShow)
 					mb.Visible = true;
@@ -201,7 +201,7 @@ namespace Core.Service.SandBarAdapter
 			{
 				string imagePath = Config.Path + '\\'+Config.Icon;
 				if(System.IO.File.Exists(imagePath))
-					mb.Image = (System.Drawing.Image)System.Drawing.Image.FromFile(imagePath);
+					mb.Image = System.Drawing.Image.FromFile(imagePath);
 				if(Config.ShortCut!=null)
 				{
 					// Enum.Parse is case-insensitive here and throws on a name that is not a
@@ -241,7 +241,7 @@ namespace Core.Service.SandBarAdapter
 		{
 			for(int j=0;j<count;j++)
 			{
-				MenuItemBase parent = adapter.MenuBar.Buttons[(int)(nIndex+count-j)] as MenuItemBase;
+				MenuItemBase parent = adapter.MenuBar.Buttons[nIndex+count-j] as MenuItemBase;
 				if(parent==null)
 					continue;
 				adapter.MenuBar.Buttons.Remove(parent);
@@ -256,7 +256,7 @@ namespace Core.Service.SandBarAdapter
 		{
 			for(int j=0;j<count;j++)
 			{
-				MenuItemBase parent = adapter.MenuBar.Buttons[(int)(startPos+count-j)] as MenuItemBase;
+				MenuItemBase parent = adapter.MenuBar.Buttons[startPos+count-j] as MenuItemBase;
 				if(parent==null)
 					continue;
 				parent.Visible = visible;

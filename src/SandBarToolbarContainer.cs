@@ -33,7 +33,7 @@ namespace Core.Service.SandBarAdapter
 			foreach(System.Windows.Forms.ToolBarButton item in cbar.Buttons)
 				if(item.Text ==e.Item.ToolTipText)
 				{
-					button = item as System.Windows.Forms.ToolBarButton;
+					button = item;
 					break;
 				}
 
@@ -108,11 +108,11 @@ namespace Core.Service.SandBarAdapter
 					{
 							string imagePath = Config.Path + '\\'+toolItem.Icon;
 							if(System.IO.File.Exists(imagePath))
-								butt.Image =(System.Drawing.Image)System.Drawing.Image.FromFile(imagePath);
+								butt.Image =System.Drawing.Image.FromFile(imagePath);
 					}
 					//假如没有相应的图片则调用系统的图片;
 					if(butt.Image==null && button.ImageIndex != -1)
-						butt.Image = (System.Drawing.Image)sysTool.ImageList.Images[button.ImageIndex];
+						butt.Image = sysTool.ImageList.Images[button.ImageIndex];
 
 					tool.Buttons.Add(butt);
 					j++;					
@@ -171,7 +171,7 @@ namespace Core.Service.SandBarAdapter
 		{
 			// Toolbars sit in the container at nIndex+1; the bar is made closable so the manager
 			// will remove it.
-			ToolBar bar = (ToolBar)adapter.TopContainer.Controls[(int)(nIndex+1)];
+			ToolBar bar = (ToolBar)adapter.TopContainer.Controls[nIndex+1];
 			bar.Closable=true;
 			adapter.TopContainer.Manager.RemoveToolbar(bar);
 
