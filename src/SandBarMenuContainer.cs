@@ -205,10 +205,8 @@ namespace Core.Service.SandBarAdapter
 				if(Config.ShortCut!=null)
 				{
 					// Enum.Parse is case-insensitive here and throws on a name that is not a
-					// Shortcut value; it never returns null.
-					object shortcut = Enum.Parse(typeof(System.Windows.Forms.Shortcut),Config.ShortCut,true);
-					if(shortcut!=null)
-						mb.Shortcut = (System.Windows.Forms.Shortcut)shortcut;
+					// Shortcut value.
+					mb.Shortcut = (System.Windows.Forms.Shortcut)Enum.Parse(typeof(System.Windows.Forms.Shortcut),Config.ShortCut,true);
 				}
 			}
 			parent.MenuItems.Add(mb);
@@ -307,8 +305,7 @@ namespace Core.Service.SandBarAdapter
 			MenuBarItem mb = null;
 			
 			System.Windows.Forms.MenuItem mi= cmd as System.Windows.Forms.MenuItem;
-			int i=0;
-			for(i=0;i<adapter.MenuBar.Buttons.Count ;i++)
+			for(int i=0;i<adapter.MenuBar.Buttons.Count ;i++)
 			{
 				if(adapter.MenuBar.Buttons[i].Text ==mi.Text )
 				{
