@@ -122,7 +122,7 @@ namespace Core.Service.SandBarAdapter
 		}
 
 		//Support stringStyle!!!
-		internal TD.SandBar.ToolBarContainer TopContainer
+		internal TD.SandBar.ToolBarContainer ToolBarDock
 		{
 			get
 			{

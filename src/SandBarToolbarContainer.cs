@@ -123,7 +123,7 @@ namespace Core.Service.SandBarAdapter
 			//从原父控件中移除当前的Toolbar.sysTool指向当前的ToolBar系统控件.添加到指定的控件中.
 			sysTool.Parent.Controls.Remove(sysTool);
 			tool.ButtonClick +=new ToolBar.ButtonClickEventHandler(tool_ButtonClick);
-			adapter.TopContainer.Controls.Add(tool );
+			adapter.ToolBarDock.Controls.Add(tool );
 			return true;
 		}
 
@@ -171,11 +171,11 @@ namespace Core.Service.SandBarAdapter
 		{
 			// Toolbars sit in the container at nIndex+1; the bar is made closable so the manager
 			// will remove it.
-			ToolBar bar = (ToolBar)adapter.TopContainer.Controls[nIndex+1];
+			ToolBar bar = (ToolBar)adapter.ToolBarDock.Controls[nIndex+1];
 			bar.Closable=true;
-			adapter.TopContainer.Manager.RemoveToolbar(bar);
+			adapter.ToolBarDock.Manager.RemoveToolbar(bar);
 
-			adapter.TopContainer.Controls.RemoveAt(nIndex+1);
+			adapter.ToolBarDock.Controls.RemoveAt(nIndex+1);
 
 			return true;
 		}
