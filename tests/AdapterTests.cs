@@ -209,8 +209,10 @@ public class AdapterTests : IActionBar
 		Assert.Equal("1|1|Zoom", this.m_log[this.m_log.Count-1]);
 		// A renamed item matches no menu bar button, and nothing is rebuilt.
 		tools.Text = "Extras";
+		int logged = this.m_log.Count;
 		plugin.Modify(tools, 0, 0);
 		Assert.Equal("Zoom", Item(2, 0).Text);
+		Assert.Equal(logged, this.m_log.Count);
 	}
 
 	[Fact]
